@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace UO_Dings
+{
+    public partial class App : Application
+    {
+    }
+}
