@@ -9,14 +9,14 @@ namespace UO_Dings
     /// <summary>
     /// Reads smooth rule files into blocks and turns their hex colour fields into colours.
     /// </summary>
-    static class SmoothFileParser
+    static partial class SmoothFileParser
     {
         /// <summary>
         /// Reads a specified text file containing texture.mul smooth specifications into a list.
         /// </summary>
         /// <param name="path"> The path of the specifying file.</param>
         /// <returns>A List of TextureSmoothCodeBlock, where the index of the List element equals the index of the texture.</returns>
-        public static List<TextureSmoothCodeBlock> parseSmoothFile(string path)
+        public static List<TextureSmoothCodeBlock> parseSmoothFileByLines(string path)
         {
             /** Initialize the return value */
             List<TextureSmoothCodeBlock> smoothDataList = new List<TextureSmoothCodeBlock>();

@@ -4,7 +4,7 @@ using System.Text;
 
 namespace UO_Dings
 {
-    class SmoothFileParser
+    static partial class SmoothFileParser
     {
 
 
@@ -12,7 +12,7 @@ namespace UO_Dings
         /// Each block is expected as: a hex name token, "=", a name string, two colour tokens, one
         /// hex value, then twelve comma-separated hex lists in the order of
         /// TextureSmoothCodeBlock.colorLists. Any token of the wrong kind throws
-        /// InvalidCastException, and the file is never closed.
+        /// InvalidCastException.
         /// </summary>
         public static LinkedList<TextureSmoothCodeBlock> parseSmoothFile(String filepath)
         {
@@ -43,7 +43,7 @@ namespace UO_Dings
                 tscb.setColorTwo(colTwo.srcString);
 
                 // The value goes straight into unkownValue, and GenerateCode writes it back out as
-                // decimal.
+                // hex.
                 Lexer.HexToken unknownToken = (Lexer.HexToken)lex.nextToken();
 
                 tscb.unkownValue = unknownToken.value;
@@ -142,13 +142,14 @@ namespace UO_Dings
                  blocks.AddLast(tscb);
             }
 
+            lex.close();
             return blocks;
 
         }
 
         /// <summary>
-        /// A list always holds at least one value. GenerateCode writes an empty list as a lone "0",
-        /// so reading it back gives [0], not an empty list.
+        /// GenerateCode writes an empty list as a lone "0" and texture 0 as "0x0000", so a lone "0"
+        /// reads back as an empty list.
         /// </summary>
         private static LinkedList<int> parseHexList(Lexer lex)
         {
@@ -170,6 +171,10 @@ namespace UO_Dings
                 retn.AddLast(val.value);
             }
 
+            if (retn.Count == 1 && val.srcString == "0")
+            {
+                retn.Clear();
+            }
 
             return retn;
         }
@@ -366,6 +371,11 @@ namespace UO_Dings
             internal bool isEOF()
             {
                 return file.EndOfStream;
+            }
+
+            internal void close()
+            {
+                file.Close();
             }
 
             internal object Peek()

@@ -9,7 +9,7 @@ namespace UO_Dings
     /// <summary>
     /// One smoothing rule: two colours, a value, a name and 24 texture index lists.
     /// </summary>
-    class TextureSmoothCodeBlock
+    partial class TextureSmoothCodeBlock
     {
         public Color colorOne { get; set; }
         public Color colorTwo { get; set; }
@@ -143,7 +143,7 @@ namespace UO_Dings
         /// ColorOneSmallLeftBottom;ColorOneSmallRightBottom;ColorTwoTop;ColorTwoRight;ColorTwoBottom;ColorTwoLeft;
         /// ColorTwoBigLeftTop;ColorTwoBigRightTop;ColorTwoBigLeftBottom;ColorTwoBigRightBottom;ColorTwoSmallLeftTop;ColorTwoSmallRightTop;
         /// ColorTwoSmallLeftBottom;ColorTwoSmallRightBottom];name)" </returns>
-        public String GenerateCode()
+        public String GenerateTexturesSmoothCode()
         {
             // The name is written both first and last, and only lists 0 to 11 are emitted.
             StringBuilder code = new StringBuilder("");

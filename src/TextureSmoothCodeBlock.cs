@@ -4,43 +4,8 @@ using System.Windows.Media;
 
 namespace UO_Dings
 {
-    class TextureSmoothCodeBlock
+    partial class TextureSmoothCodeBlock
     {
-        public String name = "new One";
-
-        public Color colorOne;
-        public Color colorTwo;
-
-        public List<int> colorOneTop = new List<int>();
-        public List<int> colorOneRight = new List<int>();
-        public List<int> colorOneBottom= new List<int>();
-        public List<int> colorOneLeft = new List<int>();
-        public List<int> colorOneBigLeftTop= new List<int>();
-        public List<int> colorOneBigRightTop= new List<int>();
-        public List<int> colorOneBigLeftBottom= new List<int>();
-        public List<int> colorOneBigRightBottom = new List<int>();
-        public List<int> colorOneSmallLeftTop = new List<int>();
-        public List<int> colorOneSmallRightTop = new List<int>();
-        public List<int> colorOneSmallLeftBottom = new List<int>();
-        public List<int> colorOneSmallRightBottom = new List<int>();
-
-
-        public int unkownValue;
-
-        public List<int>[] colorLists;
-
-        public TextureSmoothCodeBlock(String name)
-        {
-            this.name = name;
-
-            // The array holds references to the same list objects, so adding through colorLists
-            // changes the named fields. Its order matches the parse order and the write order.
-            colorLists = new List<int>[] { colorOneTop, colorOneRight, colorOneBottom, colorOneLeft,
-                colorOneBigLeftTop,colorOneBigRightTop,colorOneBigLeftBottom,colorOneBigRightBottom,
-                colorOneSmallLeftTop,colorOneSmallRightTop,colorOneSmallLeftBottom,colorOneSmallRightBottom };
-        }
-
-
         public override String ToString()
         {
             return name;
@@ -48,8 +13,8 @@ namespace UO_Dings
 
         public String GenerateCode()
         {
-            // The output starts with the name and has no leading hex name or "=", so it does not
-            // match the layout that parseSmoothFile expects.
+            // The output starts with the name; with the "position=" that Save writes in front of
+            // it, this is the layout that parseSmoothFile reads.
             String res = name + "\r\n";
 
             // Colours are written as 0xRRGGBB with alpha dropped; for example R=255, G=128, B=0
@@ -58,7 +23,8 @@ namespace UO_Dings
             res += "0x" + colorTwo.R.ToString("X2") + colorTwo.G.ToString("X2") + colorTwo.B.ToString("X2") + "\r\n";
 
 
-            res += unkownValue + "\r\n";
+            // Written in hex, as parseSmoothFile reads it.
+            res += "0x" + unkownValue.ToString("X") + "\r\n";
 
             for (int i = 0; i < colorOneTop.Count; i++)
             {
@@ -74,7 +40,7 @@ namespace UO_Dings
                 }
             }
             // An empty list is written as "0" so that every position still has a token for the
-            // reader.
+            // reader, which reads a lone "0" back as an empty list.
             if (colorOneTop.Count == 0)
             {
                 res += "0";
