@@ -1,0 +1,70 @@
+// A small working replacement for the texture reader of the Ultima library, which no registry
+// serves. It reads the game client's texidx.mul and texmaps.mul from the folder the program is
+// started in.
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Runtime.InteropServices;
+
+namespace Ultima
+{
+    public static class Textures
+    {
+        /// <summary>
+        /// Returns the texture as a 64x64 or 128x128 bitmap, or null where a file is missing, the
+        /// index has no entry in texidx.mul, or the entry is an empty slot.
+        /// </summary>
+        public static Bitmap GetTexture(int index)
+        {
+            if (index < 0 || !File.Exists("texidx.mul") || !File.Exists("texmaps.mul"))
+            {
+                return null;
+            }
+
+            // texidx.mul holds one 12-byte entry a texture: offset, length and an unused extra.
+            int offset, length;
+            using (BinaryReader idx = new BinaryReader(File.OpenRead("texidx.mul")))
+            {
+                if ((long)index * 12 + 12 > idx.BaseStream.Length)
+                {
+                    return null;
+                }
+                idx.BaseStream.Seek((long)index * 12, SeekOrigin.Begin);
+                offset = idx.ReadInt32();
+                length = idx.ReadInt32();
+            }
+            if (offset == -1 || length == 0)
+            {
+                return null;
+            }
+
+            byte[] data;
+            using (BinaryReader maps = new BinaryReader(File.OpenRead("texmaps.mul")))
+            {
+                maps.BaseStream.Seek(offset, SeekOrigin.Begin);
+                data = maps.ReadBytes(length);
+            }
+
+            // 16-bit pixels, rows top to bottom, 5 bits each of red (10-14), green (5-9) and blue (0-4).
+            int size = length == 0x2000 ? 64 : 128;
+            int[] pixels = new int[size * size];
+            for (int i = 0; i < pixels.Length && i * 2 + 1 < data.Length; i++)
+            {
+                int pixel = data[i * 2] | (data[i * 2 + 1] << 8);
+                int r = ((pixel >> 10) & 0x1F) * 255 / 31;
+                int g = ((pixel >> 5) & 0x1F) * 255 / 31;
+                int b = (pixel & 0x1F) * 255 / 31;
+                pixels[i] = unchecked((int)0xFF000000) | (r << 16) | (g << 8) | b;
+            }
+
+            Bitmap bmp = new Bitmap(size, size, PixelFormat.Format32bppArgb);
+            BitmapData bits = bmp.LockBits(new Rectangle(0, 0, size, size), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
+            for (int y = 0; y < size; y++)
+            {
+                Marshal.Copy(pixels, y * size, bits.Scan0 + y * bits.Stride, size);
+            }
+            bmp.UnlockBits(bits);
+            return bmp;
+        }
+    }
+}
