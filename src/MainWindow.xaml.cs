@@ -110,9 +110,13 @@ namespace UO_Dings
 
                     box.Opacity = 1;
 
-                    // The dragged string must be a decimal texture index, otherwise Convert throws
-                    // here.
-                    Int32 idx = System.Convert.ToInt32(textureString);
+                    // Only a decimal texture index is taken; other text, such as words dragged in
+                    // from another window, is ignored.
+                    Int32 idx;
+                    if (!Int32.TryParse(textureString, out idx))
+                    {
+                        return;
+                    }
 
                     ComboBoxItem newItem = new ComboBoxItem();
                     newItem.Content = new OverviewCell(idx, 64);
@@ -192,6 +196,12 @@ namespace UO_Dings
                 // updateEntryFields fills the box.
                 content = content.Insert(ColorOneTextBox.SelectionStart, new String('0', 6 - content.Length));
             }
+            // Pasted text passes PreviewTextInput, so text that is not all hex leaves the colour
+            // unchanged.
+            if (!content.All(Uri.IsHexDigit))
+            {
+                return;
+            }
             byte r = Convert.ToByte(content.Substring(0, 2), 16);
             byte g = Convert.ToByte(content.Substring(2, 2), 16);
             byte b = Convert.ToByte(content.Substring(4, 2), 16);
@@ -215,6 +225,10 @@ namespace UO_Dings
             String content = ColorTwoTextBox.Text;
             if (content.Length < 6) {
                 content = content.Insert(ColorTwoTextBox.SelectionStart, new String('0', 6 - content.Length));
+            }
+            if (!content.All(Uri.IsHexDigit))
+            {
+                return;
             }
             byte r = Convert.ToByte(content.Substring(0, 2), 16);
             byte g = Convert.ToByte(content.Substring(2, 2), 16);
@@ -405,11 +419,12 @@ namespace UO_Dings
         private void UnkownValueTextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
             String valueString = ((TextBox)sender).Text;
-            // An empty box leaves the stored value unchanged. Input is limited to digits, but a
-            // number too large for Int32 still makes Convert throw.
-            if (selectedCodeBlock != null && valueString.Length > 0)
+            // An empty box, a number too large for Int32 or pasted text that is not a number
+            // leaves the stored value unchanged.
+            Int32 value;
+            if (selectedCodeBlock != null && valueString.Length > 0 && Int32.TryParse(valueString, out value))
             {
-                selectedCodeBlock.unkownValue = Convert.ToInt32(valueString);
+                selectedCodeBlock.unkownValue = value;
             }
             updateCodePreview();
         }
@@ -529,9 +544,21 @@ namespace UO_Dings
 
             if (openFileDialog.ShowDialog() == true)
             {
+                // A file that does not parse, such as the listing that Save writes, is reported
+                // and adds nothing.
+                LinkedList<TextureSmoothCodeBlock> loaded;
+                try
+                {
+                    loaded = SmoothFileParser.parseSmoothFile(openFileDialog.FileName);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, "Load smooth data");
+                    return;
+                }
                 // Loaded blocks are appended after any blocks already in the list, and the first
                 // item is then selected.
-                foreach (TextureSmoothCodeBlock codeBlock in SmoothFileParser.parseSmoothFile(openFileDialog.FileName))
+                foreach (TextureSmoothCodeBlock codeBlock in loaded)
                 {
                     CodeBlocksListBox.Items.Add(codeBlock);
                 }
