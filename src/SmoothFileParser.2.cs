@@ -155,6 +155,7 @@ namespace UO_Dings
             catch (Exception ex)
             {
                 Console.WriteLine(ex);
+                throw;
             }
         
             return smoothDataList;

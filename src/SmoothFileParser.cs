@@ -196,8 +196,9 @@ namespace UO_Dings
             public Lexer(String filepath)
             {
                 // Encoding.Default is the system ANSI code page, so the file's bytes decode
-                // differently on machines with other regional settings.
-                file = new System.IO.StreamReader(filepath, Encoding.Default);
+                // differently on machines with other regional settings. The file is read whole and
+                // closed at once, so no handle stays open, not even when the parse throws.
+                file = new System.IO.StreamReader(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(filepath)), Encoding.Default);
             }
 
 
@@ -274,10 +275,8 @@ namespace UO_Dings
                         allHex = false;
                     }
 
-                    // A word ends only before a comma, "=" or whitespace. At the very end of the
-                    // file the outer loop exits and the partly built word is lost, so the file
-                    // needs trailing whitespace or a delimiter.
-                    if ((char)file.Peek() == ',' || (char)file.Peek() == '=' || char.IsWhiteSpace((char)file.Peek()))
+                    // A word ends before a comma, "=", whitespace or the end of the file.
+                    if (file.EndOfStream || (char)file.Peek() == ',' || (char)file.Peek() == '=' || char.IsWhiteSpace((char)file.Peek()))
                     {
                         if (allHex)
                         {
