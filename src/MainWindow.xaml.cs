@@ -451,7 +451,18 @@ namespace UO_Dings
 
             if (saveFileDialog.ShowDialog() == true)
             {
-                StreamWriter writer = new StreamWriter(saveFileDialog.FileName, false, System.Text.Encoding.Default);
+                // A file that cannot be opened for writing, such as a read-only one, is reported
+                // and the blocks stay in the list to be saved elsewhere.
+                StreamWriter writer;
+                try
+                {
+                    writer = new StreamWriter(saveFileDialog.FileName, false, System.Text.Encoding.Default);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, "Save smooth data");
+                    return;
+                }
 
                 for (int i = 0; i < CodeBlocksListBox.Items.Count; i++)
                 {
@@ -471,7 +482,16 @@ namespace UO_Dings
             saveFileDialog.Title = "Save listing";
             if (saveFileDialog.ShowDialog() == true)
             {
-                StreamWriter writer = new StreamWriter(saveFileDialog.FileName, false, System.Text.Encoding.Default);
+                StreamWriter writer;
+                try
+                {
+                    writer = new StreamWriter(saveFileDialog.FileName, false, System.Text.Encoding.Default);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, "Save listing");
+                    return;
+                }
 
                 for (int i = 0; i < CodeBlocksListBox.Items.Count; i++)
                 {
