@@ -142,7 +142,6 @@ namespace UO_Dings
                  blocks.AddLast(tscb);
             }
 
-            lex.close();
             return blocks;
 
         }
@@ -370,11 +369,6 @@ namespace UO_Dings
             internal bool isEOF()
             {
                 return file.EndOfStream;
-            }
-
-            internal void close()
-            {
-                file.Close();
             }
 
             internal object Peek()
