@@ -422,7 +422,7 @@ namespace UO_Dings
             // An empty box, a number too large for Int32 or pasted text that is not a number
             // leaves the stored value unchanged.
             Int32 value;
-            if (selectedCodeBlock != null && Int32.TryParse(valueString, out value))
+            if (selectedCodeBlock != null && valueString.Length > 0 && Int32.TryParse(valueString, out value))
             {
                 selectedCodeBlock.unkownValue = value;
             }

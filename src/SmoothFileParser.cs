@@ -142,6 +142,7 @@ namespace UO_Dings
                  blocks.AddLast(tscb);
             }
 
+            lex.close();
             return blocks;
 
         }
@@ -369,6 +370,11 @@ namespace UO_Dings
             internal bool isEOF()
             {
                 return file.EndOfStream;
+            }
+
+            internal void close()
+            {
+                file.Close();
             }
 
             internal object Peek()
