@@ -451,16 +451,9 @@ namespace UO_Dings
 
             if (saveFileDialog.ShowDialog() == true)
             {
-                // A file that cannot be opened for writing, such as a read-only one, is reported
-                // and the blocks stay in the list to be saved elsewhere.
-                StreamWriter writer;
-                try
+                StreamWriter writer = openWriter(saveFileDialog.FileName, "Save smooth data");
+                if (writer == null)
                 {
-                    writer = new StreamWriter(saveFileDialog.FileName, false, System.Text.Encoding.Default);
-                }
-                catch (Exception ex)
-                {
-                    MessageBox.Show(ex.Message, "Save smooth data");
                     return;
                 }
 
@@ -482,14 +475,9 @@ namespace UO_Dings
             saveFileDialog.Title = "Save listing";
             if (saveFileDialog.ShowDialog() == true)
             {
-                StreamWriter writer;
-                try
+                StreamWriter writer = openWriter(saveFileDialog.FileName, "Save listing");
+                if (writer == null)
                 {
-                    writer = new StreamWriter(saveFileDialog.FileName, false, System.Text.Encoding.Default);
-                }
-                catch (Exception ex)
-                {
-                    MessageBox.Show(ex.Message, "Save listing");
                     return;
                 }
 
@@ -501,6 +489,24 @@ namespace UO_Dings
                 writer.WriteLine();
                 writer.Flush();
                 writer.Close();
+            }
+        }
+
+        /// <summary>
+        /// Opens a file for writing. A file that cannot be opened, such as a read-only one, is
+        /// reported under the dialog's title and null is returned, so the blocks stay in the list
+        /// to be saved elsewhere.
+        /// </summary>
+        private static StreamWriter openWriter(String fileName, String title)
+        {
+            try
+            {
+                return new StreamWriter(fileName, false, System.Text.Encoding.Default);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, title);
+                return null;
             }
         }
 
