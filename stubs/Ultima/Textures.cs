@@ -10,20 +10,29 @@ namespace Ultima
 {
     public static class Textures
     {
+        // Both files, read whole on the first call that finds them; the program asks for every
+        // texture at start-up.
+        private static byte[] indexData, mapData;
+
         /// <summary>
         /// Returns the texture as a 64x64 or 128x128 bitmap, or null where a file is missing, the
         /// index has no entry in texidx.mul, or the entry is an empty slot.
         /// </summary>
         public static Bitmap GetTexture(int index)
         {
-            if (index < 0 || !File.Exists("texidx.mul") || !File.Exists("texmaps.mul"))
+            if (indexData == null && File.Exists("texidx.mul") && File.Exists("texmaps.mul"))
+            {
+                indexData = File.ReadAllBytes("texidx.mul");
+                mapData = File.ReadAllBytes("texmaps.mul");
+            }
+            if (index < 0 || indexData == null)
             {
                 return null;
             }
 
             // texidx.mul holds one 12-byte entry a texture: offset, length and an unused extra.
             int offset, length;
-            using (BinaryReader idx = new BinaryReader(File.OpenRead("texidx.mul")))
+            using (BinaryReader idx = new BinaryReader(new MemoryStream(indexData)))
             {
                 if ((long)index * 12 + 12 > idx.BaseStream.Length)
                 {
@@ -39,7 +48,7 @@ namespace Ultima
             }
 
             byte[] data;
-            using (BinaryReader maps = new BinaryReader(File.OpenRead("texmaps.mul")))
+            using (BinaryReader maps = new BinaryReader(new MemoryStream(mapData)))
             {
                 maps.BaseStream.Seek(offset, SeekOrigin.Begin);
                 data = maps.ReadBytes(length);
