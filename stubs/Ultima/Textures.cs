@@ -1,6 +1,7 @@
 // A small working replacement for the texture reader of the Ultima library, which no registry
 // serves. It reads the game client's texidx.mul and texmaps.mul from the folder the program is
 // started in.
+using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -31,35 +32,25 @@ namespace Ultima
             }
 
             // texidx.mul holds one 12-byte entry a texture: offset, length and an unused extra.
-            int offset, length;
-            using (BinaryReader idx = new BinaryReader(new MemoryStream(indexData)))
+            if ((long)index * 12 + 12 > indexData.Length)
             {
-                if ((long)index * 12 + 12 > idx.BaseStream.Length)
-                {
-                    return null;
-                }
-                idx.BaseStream.Seek((long)index * 12, SeekOrigin.Begin);
-                offset = idx.ReadInt32();
-                length = idx.ReadInt32();
+                return null;
             }
+            int offset = BitConverter.ToInt32(indexData, index * 12);
+            int length = BitConverter.ToInt32(indexData, index * 12 + 4);
             if (offset == -1 || length == 0)
             {
                 return null;
             }
-
-            byte[] data;
-            using (BinaryReader maps = new BinaryReader(new MemoryStream(mapData)))
-            {
-                maps.BaseStream.Seek(offset, SeekOrigin.Begin);
-                data = maps.ReadBytes(length);
-            }
+            // The pixels are read in place from texmaps.mul; a file cut short ends them early.
+            int end = Math.Min(length, mapData.Length - offset);
 
             // 16-bit pixels, rows top to bottom, 5 bits each of red (10-14), green (5-9) and blue (0-4).
             int size = length == 0x2000 ? 64 : 128;
             int[] pixels = new int[size * size];
-            for (int i = 0; i < pixels.Length && i * 2 + 1 < data.Length; i++)
+            for (int i = 0; i < pixels.Length && i * 2 + 1 < end; i++)
             {
-                int pixel = data[i * 2] | (data[i * 2 + 1] << 8);
+                int pixel = mapData[offset + i * 2] | (mapData[offset + i * 2 + 1] << 8);
                 int r = ((pixel >> 10) & 0x1F) * 255 / 31;
                 int g = ((pixel >> 5) & 0x1F) * 255 / 31;
                 int b = (pixel & 0x1F) * 255 / 31;
