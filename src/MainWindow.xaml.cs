@@ -39,7 +39,7 @@ namespace UO_Dings
             TexturesScrollViewer.Content = parent;
 
             // One 128 pixel cell for each texture index from 0 to 4095.
-            for (int i = 0; i < 4096; i++)
+            for (int i = 0; i < DataStorage.maxIndex; i++)
             {
                 parent.Children.Add(new OverviewCell(i, 128));
             }
