@@ -69,7 +69,6 @@ namespace UO_Dings
             {
                 if (e.Data.GetDataPresent(DataFormats.StringFormat))
                 {
-                    string textureString = (String)e.Data.GetData(DataFormats.StringFormat);
                     box.Opacity = 0.5;
                 }
             }
@@ -81,8 +80,6 @@ namespace UO_Dings
 
             if (e.Data.GetDataPresent(DataFormats.StringFormat))
             {
-                String texString = (String)e.Data.GetData(DataFormats.StringFormat);
-
                 e.Effects = DragDropEffects.Copy | DragDropEffects.Move;
             }
         }
