@@ -9,7 +9,7 @@ namespace UO_Dings
 
 
         /// <summary>
-        /// Each block is expected as: a hex name token, "=", a name string, two colour tokens, one
+        /// Each block is expected as: a hex position token, "=", a name string, two colour tokens, one
         /// hex value, then twelve comma-separated hex lists in the order of
         /// TextureSmoothCodeBlock.colorLists. Any token of the wrong kind throws
         /// InvalidCastException.
@@ -24,7 +24,7 @@ namespace UO_Dings
             {
                 // The leading hex token is read only to keep the stream in step; its value is
                 // discarded.
-                Lexer.HexToken name = (Lexer.HexToken)lex.nextToken();
+                Lexer.HexToken position = (Lexer.HexToken)lex.nextToken();
 
                 Lexer.EqualToken eq = (Lexer.EqualToken)lex.nextToken();
 

@@ -163,9 +163,9 @@ namespace UO_Dings
             for (int i = 0; i < colorLists.Count / 2; i++)
             {
                 code.Append(";");
-                foreach (int color in colorLists[i])
+                foreach (int textureIndex in colorLists[i])
                 {
-                    code.Append(color + "|");
+                    code.Append(textureIndex + "|");
                 }
             }
             code.Append(";");
